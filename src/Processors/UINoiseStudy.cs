@@ -483,8 +483,8 @@ namespace ESSTATUS.Processors
                 reportBuilder.TableCell("", "{0:0.00}", ESstatsmath.WeibullCDFInverse(0.95, sw, Kw));
                 reportBuilder.TableCell("", "{0:0.000}", ESstatsmath.WeibullCDFInverse(0.99, sw, Kw));
                 reportBuilder.TableCell("", "{0:0.000}", ESstatsmath.WeibullCDFInverse(0.999, sw, Kw));
-                reportBuilder.TableCell("", "{0:0.000}", Kw);
                 reportBuilder.TableCell("", "{0:0.000}", sw);
+                reportBuilder.TableCell("", "{0:0.000}", Kw);
                 reportBuilder.TableRow_();
                 reportBuilder.Table_();
                 if (ShowChartDescription)
