@@ -133,7 +133,7 @@ namespace ESSTATUS.Processors
             {
                 reportBuilder.Table();
                 reportBuilder.TableRow();
-                reportBuilder.TableCell("with='1%'");
+                reportBuilder.TableCell("width=`1%`");
                 reportBuilder.H2("Noise Analysis - Normal Distribution - R<sup>2</sup> = " + string.Format("{0:0.000}", SR2));
                 reportBuilder.InitResponseChart(Noise, t, Noise, regx, "Noise", "Normal Score", "", "Best");
                 reportBuilder.ChartToHTML(570, 430);
@@ -144,7 +144,7 @@ namespace ESSTATUS.Processors
                 reportBuilder.TableCell_();
                 reportBuilder.TableCell("width=`100%`", "&nbsp;");
                 reportBuilder.TableCell_();
-                reportBuilder.TableCell("with='1%'");
+                reportBuilder.TableCell("width=`1%`");
                 reportBuilder.H2("Noise Histogram - Normal Distribution");
                 reportBuilder.InitHistogramChart(Noise, Nbbini, histoNoNi, pxrange, NormPDFi, Bins, "Normal PDF");
                 reportBuilder.ChartToHTML(570, 430);
@@ -156,7 +156,7 @@ namespace ESSTATUS.Processors
                 reportBuilder.TableRow_();
 
                 reportBuilder.TableRow();
-                reportBuilder.TableCell("with='1%'");
+                reportBuilder.TableCell("width=`1%`");
                 reportBuilder.H2("Probability of False Call For Noise Threshold of " + string.Format("{0:0.00}", th) + " is " + Convert.ToString(POFCt) + "%");
                 reportBuilder.InitNormalFalseCallChart(pxrange, NormPDFi, pxthrange, NormPDFt, m, s);
                 reportBuilder.ChartToHTML(570, 430);
@@ -167,7 +167,7 @@ namespace ESSTATUS.Processors
                 reportBuilder.TableCell_();
                 reportBuilder.TableCell("width=`100%`", "&nbsp;");
                 reportBuilder.TableCell_();
-                reportBuilder.TableCell("with='1%'");
+                reportBuilder.TableCell("width=`1%`");
 
                 double[] POD_sens = new double[SensThrng.Length];
                 for (int i = 0; i < SensThrng.Length; i++)
