@@ -20,7 +20,7 @@ namespace ESSTATUS.ModelAssistedPOD
         {
             double[] sorted = data.OrderBy(x => x).ToArray();
             double[] quantiles = sorted.Select((x, i) => dist.InverseCumulativeDistribution((i + 0.5) / sorted.Length)).ToArray();
-            return ESstatsmath.R_Squered(sorted, quantiles);
+            return ESstatsmath.Rsquared(sorted, quantiles);
         }
     }
 }

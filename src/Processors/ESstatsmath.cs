@@ -122,15 +122,10 @@ namespace ESSTATUS.Processors
         /// <summary>
         /// R² of the least-squares line of y on x.
         /// </summary>
-        public static double R_Squered(double[] x, double[] y)
+        public static double Rsquared(double[] x, double[] y)
         {
             var line = Fit.Line(x, y);
             return GoodnessOfFit.RSquared(x.Select(xi => line.Item1 + line.Item2 * xi), y);
-        }
-
-        public static double Rsquared(double[] x, double[] y)
-        {
-            return R_Squered(x, y);
         }
 
         /// <summary>

@@ -123,7 +123,7 @@ namespace ESSTATUS.Processors
             {
                 NormPDFt[i] = ESstatsmath.NormalPDF(pxthrange[i], m, s) * n * Nbbinw;
             }
-            SR2 = ESstatsmath.R_Squered(Noise, t);
+            SR2 = ESstatsmath.Rsquared(Noise, t);
             // POFC is the exceedance 1 - CDF(th), expressed in percent after rounding the CDF to
             // two decimals. For example, a CDF of 0.9347 becomes 0.93 and reports 7%.
             double POFCt = 100 - (Math.Round(ESstatsmath.NormalCDF(th, m, s), 2) * 100);
@@ -385,7 +385,7 @@ namespace ESSTATUS.Processors
             double Kw = Math.Exp(-Iw / sw);
             // The Weibull R² comes from the same ln-ln regression as the shape and scale
             // estimates.
-            double WR2 = ESstatsmath.R_Squered(W_l, yw);
+            double WR2 = ESstatsmath.Rsquared(W_l, yw);
             double[] regxw = new double[n];
             // Unlike the normal and log-normal curves, this Weibull curve is evaluated at the
             // sorted noise values rather than at pxrange. That is why the histogram call below
