@@ -74,9 +74,9 @@ namespace ESSTATUS.Processors
             double[] SensThrng = ESstatsmath.Intervalarray(Noise.Min(), Noise.Max(), 10);
             // These arrays are allocated up front but only filled inside the log-normal and
             // Weibull sections.
-            double[] POFC_s = new double[SensThrng.Length];
-            double[] th_ln = new double[SensThrng.Length];
             double[] POFC_ln = new double[SensThrng.Length];
+            double[] th_ln = new double[SensThrng.Length];
+            double[] POFC_w = new double[SensThrng.Length];
 
             //Normal Distribution
             double SR2, LR2;
@@ -169,15 +169,15 @@ namespace ESSTATUS.Processors
                 reportBuilder.TableCell_();
                 reportBuilder.TableCell("width=`1%`");
 
-                double[] POD_sens = new double[SensThrng.Length];
+                double[] POFC_n = new double[SensThrng.Length];
                 for (int i = 0; i < SensThrng.Length; i++)
                 {
                     // Uses the standard normal CDF on the z-score (x - m) / s, which is equivalent
                     // to NormalCDF(x, m, s) used for POFCt.
-                    POD_sens[i] = 100 - (Math.Round(ESstatsmath.NormalCDF((SensThrng[i] - m) / s), 2) * 100);
+                    POFC_n[i] = 100 - (Math.Round(ESstatsmath.NormalCDF((SensThrng[i] - m) / s), 2) * 100);
                 }
                 reportBuilder.H2("Probability of False Call - Threshold Optimization Curve");
-                reportBuilder.InitthFalseCallThresholdsChart(Noise, SensThrng, POD_sens);
+                reportBuilder.InitthFalseCallThresholdsChart(Noise, SensThrng, POFC_n);
                 reportBuilder.ChartToHTML(570, 430);
 
                 if (ShowChartDescription)
@@ -315,10 +315,10 @@ namespace ESSTATUS.Processors
                     // Each sensitivity threshold is standardised on the log scale before taking
                     // the normal CDF, matching how POFCln is computed.
                     th_ln[i] = (Math.Log(SensThrng[i]) - meanw) / stdevw;
-                    POFC_s[i] = 100 - (Math.Round(ESstatsmath.NormalCDF(th_ln[i]), 2) * 100);
+                    POFC_ln[i] = 100 - (Math.Round(ESstatsmath.NormalCDF(th_ln[i]), 2) * 100);
                 }
                 reportBuilder.H2("Probability of False Call vs. Threshold Optimization Curve");
-                reportBuilder.InitthFalseCallThresholdsChart(Noise, SensThrng, POFC_s);
+                reportBuilder.InitthFalseCallThresholdsChart(Noise, SensThrng, POFC_ln);
                 reportBuilder.ChartToHTML(570, 430);
                 if (ShowChartDescription)
                 {
@@ -390,21 +390,21 @@ namespace ESSTATUS.Processors
             // Unlike the normal and log-normal curves, this Weibull curve is evaluated at the
             // sorted noise values rather than at pxrange. That is why the histogram call below
             // passes Noise as its x values.
-            double[] NormPDFwi = new double[n];
+            double[] WeibullPDFnoise = new double[n];
             for (int i = 0; i < n; i++)
             {
                 regxw[i] = Iw + sw * W_l[i];
-                NormPDFwi[i] = ESstatsmath.WeibullPDF(Noise[i], sw, Kw) * n * Nbbinw;
+                WeibullPDFnoise[i] = ESstatsmath.WeibullPDF(Noise[i], sw, Kw) * n * Nbbinw;
             }
-            double[] NormPDFtw = new double[pxrange.Length];
+            double[] WeibullPDFi = new double[pxrange.Length];
             for (int i = 0; i < pxrange.Length; i++)
             {
-                NormPDFtw[i] = ESstatsmath.WeibullPDF(pxrange[i], sw, Kw) * n * Nbbinw;
+                WeibullPDFi[i] = ESstatsmath.WeibullPDF(pxrange[i], sw, Kw) * n * Nbbinw;
             }
-            double[] NormPDFwt = new double[pxthrange.Length];
+            double[] WeibullPDFt = new double[pxthrange.Length];
             for (int i = 0; i < pxthrange.Length; i++)
             {
-                NormPDFwt[i] = ESstatsmath.WeibullPDF(pxthrange[i], sw, Kw) * n * Nbbinw;
+                WeibullPDFt[i] = ESstatsmath.WeibullPDF(pxthrange[i], sw, Kw) * n * Nbbinw;
             }
             // Weibull exceedance at the same 75% threshold, using slope as shape and Kw as scale.
             double POFCw = 100 - (Math.Round(ESstatsmath.WeibullCDF(th, sw, Kw), 2) * 100);
@@ -425,7 +425,7 @@ namespace ESSTATUS.Processors
                 reportBuilder.TableCell_();
                 reportBuilder.TableCell("width=`1%`");
                 reportBuilder.H2("Noise Histogram - Weibull Distribution");
-                reportBuilder.InitHistogramChart(Noise, Nbbini, histoNoNi, Noise, NormPDFwi, Bins, "Weibull PDF");
+                reportBuilder.InitHistogramChart(Noise, Nbbini, histoNoNi, Noise, WeibullPDFnoise, Bins, "Weibull PDF");
                 reportBuilder.ChartToHTML(570, 430);
                 if (ShowChartDescription)
                 {
@@ -437,7 +437,7 @@ namespace ESSTATUS.Processors
                 reportBuilder.TableRow();
                 reportBuilder.TableCell("width=`1%`");
                 reportBuilder.H2("Probability of False Call For Noise Threshold of " + string.Format("{0:0.00}", th) + " is " + Convert.ToString(POFCw) + "%");
-                reportBuilder.InitWeibullFalseCallChart(pxrange, NormPDFtw, pxthrange, NormPDFwt, sw, Kw);
+                reportBuilder.InitWeibullFalseCallChart(pxrange, WeibullPDFi, pxthrange, WeibullPDFt, sw, Kw);
                 reportBuilder.ChartToHTML(570, 430);
                 if (ShowChartDescription)
                 {
@@ -451,10 +451,10 @@ namespace ESSTATUS.Processors
                 {
                     // Fills the Weibull sensitivity curve over the same ten thresholds used by the
                     // other two models.
-                    POFC_ln[i] = 100 - (Math.Round(ESstatsmath.WeibullCDF(SensThrng[i], sw, Kw), 2) * 100);
+                    POFC_w[i] = 100 - (Math.Round(ESstatsmath.WeibullCDF(SensThrng[i], sw, Kw), 2) * 100);
                 }
                 reportBuilder.H2("Probability of False Call vs. Threshold Optimization Curve");
-                reportBuilder.InitthFalseCallThresholdsChart(Noise, SensThrng, POFC_ln);
+                reportBuilder.InitthFalseCallThresholdsChart(Noise, SensThrng, POFC_w);
                 reportBuilder.ChartToHTML(570, 430);
                 if (ShowChartDescription)
                 {
