@@ -239,21 +239,21 @@ namespace ESSTATUS.Processors
             }
             // Mean and sample standard deviation of ln(noise) are the log-normal parameters used
             // for every log-normal PDF, exceedance and quantile below.
-            double meanw = ESstatsmath.Average(kln);
-            double stdevw = ESstatsmath.StdDevSample(kln);
+            double meanln = ESstatsmath.Average(kln);
+            double stdevln = ESstatsmath.StdDevSample(kln);
             double[] LogNormPDFi = new double[pxrange.Length];
             for (int i = 0; i < pxrange.Length; i++)
             {
-                LogNormPDFi[i] = ESstatsmath.LognormalPDF(pxrange[i], meanw, stdevw) * n * Nbbinw;
+                LogNormPDFi[i] = ESstatsmath.LognormalPDF(pxrange[i], meanln, stdevln) * n * Nbbinw;
             }
             double[] regxlnv = new double[n];
             double[] yg = new double[n];
             for (int i = 0; i < n; i++)
             {
-                // Overwrites kln in place with standardised logs. This must come after meanw,
-                // stdevw and LogNormPDFi are computed from the unstandardised logs, or those would
+                // Overwrites kln in place with standardised logs. This must come after meanln,
+                // stdevln and LogNormPDFi are computed from the unstandardised logs, or those would
                 // be built from already standardised values.
-                kln[i] = (kln[i] - meanw) / stdevw;
+                kln[i] = (kln[i] - meanln) / stdevln;
                 yg[i] = ESstatsmath.Normsinv(p_d[i]);
             }
             for (int i = 0; i < n; i++)
@@ -263,14 +263,14 @@ namespace ESSTATUS.Processors
             double[] LogNormPDFt = new double[pxthrange.Length];
             for (int i = 0; i < pxthrange.Length; i++)
             {
-                LogNormPDFt[i] = ESstatsmath.LognormalPDF(pxthrange[i], meanw, stdevw) * Noise.Length * Nbbinw;
+                LogNormPDFt[i] = ESstatsmath.LognormalPDF(pxthrange[i], meanln, stdevln) * Noise.Length * Nbbinw;
             }
             // The log-normal R² is measured on the standardised logs against the normal scores. A
             // linear rescaling of x leaves R² unchanged.
             LR2 = ESstatsmath.Rsquared(kln, yg);
             // Log-normal exceedance at th: standardise ln(th) with the log mean and log deviation,
             // then take 1 - Φ.
-            double POFCln = 100 - (Math.Round(ESstatsmath.NormalCDF((Math.Log(th) - meanw) / stdevw), 2) * 100);
+            double POFCln = 100 - (Math.Round(ESstatsmath.NormalCDF((Math.Log(th) - meanln) / stdevln), 2) * 100);
             if (chkLogNormal.Checked)
             {
                 reportBuilder.Table();
@@ -300,7 +300,7 @@ namespace ESSTATUS.Processors
                 reportBuilder.TableRow();
                 reportBuilder.TableCell("width=`1%`");
                 reportBuilder.H2("Probability of False Call For Noise Threshold of " + string.Format("{0:0.00}", th) + " is " + Convert.ToString(POFCln) + "%");
-                reportBuilder.InitLogNFalseCallChart(pxrange, LogNormPDFi, pxthrange, LogNormPDFt, meanw, stdevw);
+                reportBuilder.InitLogNFalseCallChart(pxrange, LogNormPDFi, pxthrange, LogNormPDFt, meanln, stdevln);
                 reportBuilder.ChartToHTML(570, 430);
                 if (ShowChartDescription)
                 {
@@ -314,7 +314,7 @@ namespace ESSTATUS.Processors
                 {
                     // Each sensitivity threshold is standardised on the log scale before taking
                     // the normal CDF, matching how POFCln is computed.
-                    th_ln[i] = (Math.Log(SensThrng[i]) - meanw) / stdevw;
+                    th_ln[i] = (Math.Log(SensThrng[i]) - meanln) / stdevln;
                     POFC_ln[i] = 100 - (Math.Round(ESstatsmath.NormalCDF(th_ln[i]), 2) * 100);
                 }
                 reportBuilder.H2("Probability of False Call vs. Threshold Optimization Curve");
@@ -345,12 +345,12 @@ namespace ESSTATUS.Processors
                 reportBuilder.TableCell("", "{0:0}", Noise.Length);
                 // Log-normal quantile exp(z_p·σ + μ). For example, z0.90 ≈ 1.2816 with μ = 0 and σ
                 // = 0.5 gives exp(0.64) ≈ 1.90.
-                reportBuilder.TableCell("", "{0:0.00}", Math.Exp(ESstatsmath.Normsinv(0.90) * stdevw + meanw));
-                reportBuilder.TableCell("", "{0:0.00}", Math.Exp(ESstatsmath.Normsinv(0.95) * stdevw + meanw));
-                reportBuilder.TableCell("", "{0:0.000}", Math.Exp(ESstatsmath.Normsinv(0.99) * stdevw + meanw));
-                reportBuilder.TableCell("", "{0:0.000}", Math.Exp(ESstatsmath.Normsinv(0.999) * stdevw + meanw));
-                reportBuilder.TableCell("", "{0:0.000}", meanw);
-                reportBuilder.TableCell("", "{0:0.000}", stdevw);
+                reportBuilder.TableCell("", "{0:0.00}", Math.Exp(ESstatsmath.Normsinv(0.90) * stdevln + meanln));
+                reportBuilder.TableCell("", "{0:0.00}", Math.Exp(ESstatsmath.Normsinv(0.95) * stdevln + meanln));
+                reportBuilder.TableCell("", "{0:0.000}", Math.Exp(ESstatsmath.Normsinv(0.99) * stdevln + meanln));
+                reportBuilder.TableCell("", "{0:0.000}", Math.Exp(ESstatsmath.Normsinv(0.999) * stdevln + meanln));
+                reportBuilder.TableCell("", "{0:0.000}", meanln);
+                reportBuilder.TableCell("", "{0:0.000}", stdevln);
                 reportBuilder.TableRow_();
                 reportBuilder.Table_();
                 if (ShowChartDescription)
@@ -527,25 +527,25 @@ namespace ESSTATUS.Processors
                 reportBuilder.TableRow("class='RowSection'");
                 reportBuilder.TableCell("", "<B>a90</B>");
                 reportBuilder.TableCell("", "{0:0.00}", ESstatsmath.NormCDFinverse(0.90, m, s));
-                reportBuilder.TableCell("", "{0:0.00}", Math.Exp(ESstatsmath.Normsinv(0.90) * stdevw + meanw));
+                reportBuilder.TableCell("", "{0:0.00}", Math.Exp(ESstatsmath.Normsinv(0.90) * stdevln + meanln));
                 reportBuilder.TableCell("", "{0:0.00}", ESstatsmath.WeibullCDFInverse(0.9, sw, Kw));
                 reportBuilder.TableRow_();
                 reportBuilder.TableRow("class='RowSection'");
                 reportBuilder.TableCell("", "<B>a95</B>");
                 reportBuilder.TableCell("", "{0:0.00}", ESstatsmath.NormCDFinverse(0.95, m, s));
-                reportBuilder.TableCell("", "{0:0.00}", Math.Exp(ESstatsmath.Normsinv(0.95) * stdevw + meanw));
+                reportBuilder.TableCell("", "{0:0.00}", Math.Exp(ESstatsmath.Normsinv(0.95) * stdevln + meanln));
                 reportBuilder.TableCell("", "{0:0.00}", ESstatsmath.WeibullCDFInverse(0.95, sw, Kw));
                 reportBuilder.TableRow_();
                 reportBuilder.TableRow("class='RowSection'");
                 reportBuilder.TableCell("", "<B>a99</B> ");
                 reportBuilder.TableCell("", "{0:0.000}", ESstatsmath.NormCDFinverse(0.99, m, s));
-                reportBuilder.TableCell("", "{0:0.000}", Math.Exp(ESstatsmath.Normsinv(0.99) * stdevw + meanw));
+                reportBuilder.TableCell("", "{0:0.000}", Math.Exp(ESstatsmath.Normsinv(0.99) * stdevln + meanln));
                 reportBuilder.TableCell("", "{0:0.000}", ESstatsmath.WeibullCDFInverse(0.99, sw, Kw));
                 reportBuilder.TableRow_();
                 reportBuilder.TableRow("class='RowSection'");
                 reportBuilder.TableCell("", "<B>a99.9</B>");
                 reportBuilder.TableCell("", "{0:0.000}", ESstatsmath.NormCDFinverse(0.999, m, s));
-                reportBuilder.TableCell("", "{0:0.000}", Math.Exp(ESstatsmath.Normsinv(0.999) * stdevw + meanw));
+                reportBuilder.TableCell("", "{0:0.000}", Math.Exp(ESstatsmath.Normsinv(0.999) * stdevln + meanln));
                 reportBuilder.TableCell("", "{0:0.000}", ESstatsmath.WeibullCDFInverse(0.999, sw, Kw));
                 reportBuilder.TableRow_();
                 reportBuilder.TableRow("class='RowSection'");
