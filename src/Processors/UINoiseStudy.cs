@@ -226,8 +226,8 @@ namespace ESSTATUS.Processors
                 reportBuilder.Table_();
             }
             //Log-Normal Distribution
-            LogNormal by = DistributionOptions.FitLogNormal(Noise, null);
-            var LNR23 = DistributionOptions.CalculateR2(by, Noise);
+            LogNormal lnFit = DistributionOptions.FitLogNormal(Noise, null);
+            var lnFitR2 = DistributionOptions.CalculateR2(lnFit, Noise);
 
             double[] kln = new double[n];
             for (int i = 0; i < n; i++)
