@@ -85,23 +85,23 @@ namespace ESSTATUS.Processors
             // The histogram bin count. The chart descriptions state 6 intervals, so they must
             // change if this value does.
             int Bins = 6;
-            double[,] histoNoto = ESstatsmath.histogram(Noise, Bins);
-            double[] Nbbini = new double[histoNoto.Length / 2];
-            double[] histoNoNi = new double[histoNoto.Length / 2];
-            for (int i = 0; i < histoNoto.Length / 2; i++)
+            double[,] histoNoise = ESstatsmath.histogram(Noise, Bins);
+            double[] binCentres = new double[histoNoise.Length / 2];
+            double[] binCounts = new double[histoNoise.Length / 2];
+            for (int i = 0; i < histoNoise.Length / 2; i++)
             {
-                Nbbini[i] = histoNoto[i, 0];
-                histoNoNi[i] = histoNoto[i, 1];
+                binCentres[i] = histoNoise[i, 0];
+                binCounts[i] = histoNoise[i, 1];
             }
             // Bin width is taken from the first two bin positions, so the histogram must return at
             // least two bins. Bins is fixed at 6.
-            double Nbbinw = Nbbini[1] - Nbbini[0];
+            double binWidth = binCentres[1] - binCentres[0];
             double[] NormPDFi = new double[pxrange.Length];
             for (int i = 0; i < pxrange.Length; i++)
             {
                 // Scales the density to expected counts per bin so it overlays the histogram: pdf
                 // × n × bin width. For example, n = 50 and width 0.4 multiply the density by 20.
-                NormPDFi[i] = ESstatsmath.NormalPDF(pxrange[i], m, s) * n * Nbbinw;
+                NormPDFi[i] = ESstatsmath.NormalPDF(pxrange[i], m, s) * n * binWidth;
             }
             double[] p_d = new double[n];
             double[] t = new double[n];
@@ -121,7 +121,7 @@ namespace ESSTATUS.Processors
             double[] NormPDFt = new double[pxthrange.Length];
             for (int i = 0; i < pxthrange.Length; i++)
             {
-                NormPDFt[i] = ESstatsmath.NormalPDF(pxthrange[i], m, s) * n * Nbbinw;
+                NormPDFt[i] = ESstatsmath.NormalPDF(pxthrange[i], m, s) * n * binWidth;
             }
             SR2 = ESstatsmath.Rsquared(Noise, t);
             // POFC is the exceedance 1 - CDF(th), expressed in percent after rounding the CDF to
@@ -146,7 +146,7 @@ namespace ESSTATUS.Processors
                 reportBuilder.TableCell_();
                 reportBuilder.TableCell("width=`1%`");
                 reportBuilder.H2("Noise Histogram - Normal Distribution");
-                reportBuilder.InitHistogramChart(Noise, Nbbini, histoNoNi, pxrange, NormPDFi, Bins, "Normal PDF");
+                reportBuilder.InitHistogramChart(Noise, binCentres, binCounts, pxrange, NormPDFi, Bins, "Normal PDF");
                 reportBuilder.ChartToHTML(570, 430);
                 if (ShowChartDescription)
                 {
@@ -244,7 +244,7 @@ namespace ESSTATUS.Processors
             double[] LogNormPDFi = new double[pxrange.Length];
             for (int i = 0; i < pxrange.Length; i++)
             {
-                LogNormPDFi[i] = ESstatsmath.LognormalPDF(pxrange[i], meanln, stdevln) * n * Nbbinw;
+                LogNormPDFi[i] = ESstatsmath.LognormalPDF(pxrange[i], meanln, stdevln) * n * binWidth;
             }
             double[] regxlnv = new double[n];
             double[] yg = new double[n];
@@ -263,7 +263,7 @@ namespace ESSTATUS.Processors
             double[] LogNormPDFt = new double[pxthrange.Length];
             for (int i = 0; i < pxthrange.Length; i++)
             {
-                LogNormPDFt[i] = ESstatsmath.LognormalPDF(pxthrange[i], meanln, stdevln) * Noise.Length * Nbbinw;
+                LogNormPDFt[i] = ESstatsmath.LognormalPDF(pxthrange[i], meanln, stdevln) * Noise.Length * binWidth;
             }
             // The log-normal R² is measured on the standardised logs against the normal scores. A
             // linear rescaling of x leaves R² unchanged.
@@ -288,7 +288,7 @@ namespace ESSTATUS.Processors
                 reportBuilder.TableCell_();
                 reportBuilder.TableCell("width=`1%`");
                 reportBuilder.H2("Noise Histogram - Log-Normal Distribution");
-                reportBuilder.InitHistogramChart(Noise, Nbbini, histoNoNi, pxrange, LogNormPDFi, Bins, "Log-Normal PDF");
+                reportBuilder.InitHistogramChart(Noise, binCentres, binCounts, pxrange, LogNormPDFi, Bins, "Log-Normal PDF");
                 reportBuilder.ChartToHTML(570, 430);
                 if (ShowChartDescription)
                 {
@@ -394,17 +394,17 @@ namespace ESSTATUS.Processors
             for (int i = 0; i < n; i++)
             {
                 regxw[i] = Iw + sw * W_l[i];
-                WeibullPDFnoise[i] = ESstatsmath.WeibullPDF(Noise[i], sw, Kw) * n * Nbbinw;
+                WeibullPDFnoise[i] = ESstatsmath.WeibullPDF(Noise[i], sw, Kw) * n * binWidth;
             }
             double[] WeibullPDFi = new double[pxrange.Length];
             for (int i = 0; i < pxrange.Length; i++)
             {
-                WeibullPDFi[i] = ESstatsmath.WeibullPDF(pxrange[i], sw, Kw) * n * Nbbinw;
+                WeibullPDFi[i] = ESstatsmath.WeibullPDF(pxrange[i], sw, Kw) * n * binWidth;
             }
             double[] WeibullPDFt = new double[pxthrange.Length];
             for (int i = 0; i < pxthrange.Length; i++)
             {
-                WeibullPDFt[i] = ESstatsmath.WeibullPDF(pxthrange[i], sw, Kw) * n * Nbbinw;
+                WeibullPDFt[i] = ESstatsmath.WeibullPDF(pxthrange[i], sw, Kw) * n * binWidth;
             }
             // Weibull exceedance at the same 75% threshold, using slope as shape and Kw as scale.
             double POFCw = 100 - (Math.Round(ESstatsmath.WeibullCDF(th, sw, Kw), 2) * 100);
@@ -425,7 +425,7 @@ namespace ESSTATUS.Processors
                 reportBuilder.TableCell_();
                 reportBuilder.TableCell("width=`1%`");
                 reportBuilder.H2("Noise Histogram - Weibull Distribution");
-                reportBuilder.InitHistogramChart(Noise, Nbbini, histoNoNi, Noise, WeibullPDFnoise, Bins, "Weibull PDF");
+                reportBuilder.InitHistogramChart(Noise, binCentres, binCounts, Noise, WeibullPDFnoise, Bins, "Weibull PDF");
                 reportBuilder.ChartToHTML(570, 430);
                 if (ShowChartDescription)
                 {
