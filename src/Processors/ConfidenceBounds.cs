@@ -166,13 +166,11 @@ namespace ESSTATUS.Processors
                  double d3 = (1 + (dparams.N - zhat + 1) / (zhat * FisherSnedecor.CDF(d1, d2, d)));
                 double pn = 1.0 / d3;
                 double p;
-               double zhatmax = Generic.zhatmax;
-               double zhatmin= Generic.zhatmin;
-                double range=zhatmax-zhatmin;
+                double range = Generic.zhatmax - Generic.zhatmin;
 
                 p=(zhat-Generic.zhatmin)/range*dparams.N;
 
-                if (p > (double)dparams.N) p = (double)dparams.N;
+                if (p > dparams.N) p = dparams.N;
                 int n1 = 100;
                  p = Generic.iii;
                  double bb1 =BB(21, 30 , (1-dparams.alpha/2));
